@@ -119,7 +119,7 @@ namespace UnityEngine
 
 	public enum KeyCode { Space }
 
-	public enum TouchPhase { Began, Moved }
+	public enum TouchPhase { Moved }
 
 	public struct Touch
 	{
