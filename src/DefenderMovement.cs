@@ -89,15 +89,15 @@ public class DefenderMovement : MonoBehaviour {
                 ballBounceSource.PlayOneShot(jumpSound, 0.5f);
 
                 //If game not start start it.
-                GameObject gameObject = GameObject.FindWithTag("blockCount");
-                Score score = gameObject.GetComponent<Score>();
+                GameObject pointsObj = GameObject.FindWithTag("blockCount");
+                Score score = pointsObj.GetComponent<Score>();
                 // After the game ends a jump still plays, but it no longer restarts shooting.
                 if (!score.gameEnded)
                 {
                     ballComp.setGameStarted(true);
                     GameObject startScreen = GameObject.FindWithTag("startScreen");
-                    SpriteRenderer spiteRend = startScreen.GetComponent<SpriteRenderer>();
-                    spiteRend.color = Color.clear;
+                    SpriteRenderer spriteRend = startScreen.GetComponent<SpriteRenderer>();
+                    spriteRend.color = Color.clear;
                 }
 
             }
@@ -119,8 +119,8 @@ public class DefenderMovement : MonoBehaviour {
             //Increment ball counter value here
             if (ballComp.newShotNotBlocked && ballComp.newShotNotIn)
             {
-                GameObject gameObject = GameObject.FindWithTag("blockCount");
-                Score score = gameObject.GetComponent<Score>();
+                GameObject pointsObj = GameObject.FindWithTag("blockCount");
+                Score score = pointsObj.GetComponent<Score>();
                 Vector2 ballVelocity = other.rigidbody.velocity;
                 //weight X= 0.8 Y= 0.2
                 double power = Mathf.Abs(ballVelocity.x + 4) * 0.8f + Mathf.Abs(ballVelocity.y - 1) * 0.2f;
