@@ -59,7 +59,7 @@ public class BallMovement : MonoBehaviour {
 			}else{
 				// The shot lifetime is redrawn every physics step, so a shot resets on the first
 				// step where the accumulated time reaches a fresh draw between 3 and 4 seconds.
-				float	randomFloat	=	Random.Range(3.0f, 4.0f);
+				float	shotLifetime	=	Random.Range(3.0f, 4.0f);
 				if(shootBall)
 				{
 					// The force is applied once per shot in a single physics step; shootBall is
@@ -71,7 +71,7 @@ public class BallMovement : MonoBehaviour {
 				// Increment the counter by the delta time between frames.
 				counter += Time.deltaTime;
 
-				if(counter >= randomFloat){
+				if(counter >= shotLifetime){
 					resetShot = true;
 					counter = 0;
 				}
@@ -100,31 +100,31 @@ public class BallMovement : MonoBehaviour {
 		shotVelocity2 = Vector2.zero;
 		GetComponent<Rigidbody2D>().velocity = shotVelocity2;
 		GetComponent<Rigidbody2D>().angularVelocity = 0.0f;
-		int		R1	=	0;
-		int		R2  =	0;
+		int		minSpot	=	0;
+		int		maxSpot  =	0;
 		// numberOfShots only counts up from zero, so the final else (a single value of 1) is
 		// reached only if the counter overflows to a negative number.
 		if(numberOfShots >= 0 && numberOfShots < 10)
 		{
-			R1	=	1;
-			R2  =	3;
+			minSpot	=	1;
+			maxSpot  =	3;
 		}else if(numberOfShots >= 10 && numberOfShots < 20)
 		{
-			R1	=	3;
-			R2  =	6;
+			minSpot	=	3;
+			maxSpot  =	6;
 		}else if(numberOfShots >= 20)
 		{
-			R1	=	1;
-			R2  =	7;
+			minSpot	=	1;
+			maxSpot  =	7;
 		}else{
-			R1	=	1;
-			R2  =	1;
+			minSpot	=	1;
+			maxSpot  =	1;
 		}
 
 		// Unity's integer Random.Range excludes the upper bound, so the first ten shots draw 1 or
 		// 2, the next ten draw 3 to 5, and from shot twenty on any of 1 to 6; case 7 of
 		// randomShotPool is never drawn.
-		int		rand	= Random.Range(R1, R2);
+		int		rand	= Random.Range(minSpot, maxSpot);
 		randomShotPool(rand, posVector);
 		resetShot = false;
 		shootBall = true;
