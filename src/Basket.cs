@@ -32,7 +32,7 @@ public class Basket : MonoBehaviour {
             // Finds the ball by tag instead of using the colliding object, because the contact may
             // come from either "Ball" or "BallSprite".
             GameObject ballObj = GameObject.FindWithTag("ball");
-            BallMovement component = ballObj.GetComponent<BallMovement>();
+            BallMovement ballComp = ballObj.GetComponent<BallMovement>();
 
             animator.SetTrigger("moveNet");
             basketAudioSource.PlayOneShot(swishSound, volHighRange * Random.Range(0.95f, 1.0f));
@@ -40,9 +40,9 @@ public class Basket : MonoBehaviour {
 
             // newShotNotIn lets only the first contact of each shot with the net count as a made
             // basket, even if the ball touches it several times.
-            if (component.newShotNotIn)
+            if (ballComp.newShotNotIn)
             {
-                component.newShotNotIn = false;
+                ballComp.newShotNotIn = false;
                 GameObject pointsObj = GameObject.FindWithTag("blockCount");
                 Score score = pointsObj.GetComponent<Score>();
                 score.updateShotsAllowed();

@@ -78,8 +78,8 @@ public class Score : MonoBehaviour {
 		if(gameEnded == false){
 			gameEnded = true;
 			GameObject ballObj = GameObject.FindWithTag("ball");
-		        BallMovement component = ballObj.GetComponent<BallMovement>();        
-		        component.setGameStarted(false);
+		        BallMovement ballComp = ballObj.GetComponent<BallMovement>();        
+		        ballComp.setGameStarted(false);
 
 		        //start fade in inGame over
 		        animator.SetTrigger("FadeInGameOverScreen");
