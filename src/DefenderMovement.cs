@@ -162,23 +162,23 @@ public class DefenderMovement : MonoBehaviour {
         {
             // Integer Random.Range(0, 3) gives 0, 1 or 2, so each of the three clips is equally
             // likely.
-            float rand = Random.Range(0, 3);
+            int rand = Random.Range(0, 3);
             if (rand == 0) ballBounceSource.PlayOneShot(commentatorClip1, volHighRange * Random.Range(volLowRange, volHighRange));
-            else if (rand == 1f) ballBounceSource.PlayOneShot(commentatorClip2, volHighRange * Random.Range(volLowRange, volHighRange));
+            else if (rand == 1) ballBounceSource.PlayOneShot(commentatorClip2, volHighRange * Random.Range(volLowRange, volHighRange));
             else ballBounceSource.PlayOneShot(commentatorClip3, volHighRange * Random.Range(volLowRange, volHighRange));
         }
         else if (power > 3.5 && power <= 5.7)
         {
-            float rand = Random.Range(0, 3);
+            int rand = Random.Range(0, 3);
             if (rand == 0) ballBounceSource.PlayOneShot(commentatorClip4, volHighRange * Random.Range(volLowRange, volHighRange));
-            else if (rand == 1f) ballBounceSource.PlayOneShot(commentatorClip5, volHighRange * Random.Range(volLowRange, volHighRange));
+            else if (rand == 1) ballBounceSource.PlayOneShot(commentatorClip5, volHighRange * Random.Range(volLowRange, volHighRange));
             else ballBounceSource.PlayOneShot(commentatorClip6, volHighRange * Random.Range(volLowRange, volHighRange));
         }
         else if (power > 5.7 && power <= 6.7)
         {
-            float rand = Random.Range(0, 3);
+            int rand = Random.Range(0, 3);
             if (rand == 0) ballBounceSource.PlayOneShot(commentatorClip7, volHighRange * Random.Range(volLowRange, volHighRange));
-            else if (rand == 1f) ballBounceSource.PlayOneShot(commentatorClip8, volHighRange * Random.Range(volLowRange, volHighRange));
+            else if (rand == 1) ballBounceSource.PlayOneShot(commentatorClip8, volHighRange * Random.Range(volLowRange, volHighRange));
             else ballBounceSource.PlayOneShot(commentatorClip9, volHighRange * Random.Range(volLowRange, volHighRange));
         }
         else if (power > 6.7 && power <= 7.5f)
